@@ -3,10 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ScreenGamePad.ButtonMini;
 using ScreenGamePad.Buttons;
 using ScreenGamePad.Util;
-using ScreenGamePad.Global;
 
 namespace ScreenGamePad.CommonControl
 {

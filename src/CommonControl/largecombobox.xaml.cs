@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ScreenGamePad.ButtonMini;
 using ScreenGamePad.Buttons;
 
 namespace ScreenGamePad.CommonControl

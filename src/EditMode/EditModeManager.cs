@@ -79,10 +79,10 @@ namespace ScreenGamePad.EditMode {
 
                 // Drag moving takes priority; box selection only advances when no drag is in
                 // progress.
-                if ( dragMove.state != DragMove.ButtonDragState.Stop ) {
+                if ( dragMove.state != DragMove.ButtonDragState.Wait ) {
                     System.Windows.Point curPos = e.GetPosition( mainWindow.MainGrid );
                     dragMove.move( curPos );
-                } else if ( rangeSelect.state != RangeSelect.RangeSelectionState.Stop ) {
+                } else if ( rangeSelect.state != RangeSelect.RangeSelectionState.Wait ) {
                     System.Windows.Point curPos = e.GetPosition( mainWindow.MainGrid );
                     rangeSelect.move( curPos );
                 }

@@ -153,7 +153,7 @@ namespace ScreenGamePad.EditMode.UndoItems {
     /// <summary>
     /// クラス間Undoインターフェイス
     /// </summary>
-    internal interface IUndoItem {
+    public interface IUndoItem {
         void executeUndo( Grid MainGrid );
         void executeRedo( Grid MainGrid );
     }

@@ -1136,7 +1136,7 @@ namespace ScreenGamePad.EditMode
                 {
                     // Centre-aligned buttons are offset from the middle, so the allowed range is
                     // plus or minus half the grid size.
-                    if (left < -MainGridWidth / 2 || right > MainGridWidth / 2) return;
+                    if (left < -MainGridWidth / 2 || left > MainGridWidth / 2) return;
                 }
 
                 if (btn.VerticalAlignment == VerticalAlignment.Top)

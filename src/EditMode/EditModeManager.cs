@@ -152,10 +152,11 @@ namespace ScreenGamePad.EditMode {
                 return;
             };
             mainWindow.MouseLeave += ( object sender, MouseEventArgs e ) => {
-                // Box selection is cancelled on leave only while inactive; an active box selection
-                // survives the pointer leaving the window.
-                if ( isActive == false ) { rangeSelect.moveCancel(); } // 範囲選択状態を解除、中止
-                // Ends the drag unconditionally, even when no drag was started.
+                // Outside edit mode the pointer leaving does nothing; in edit mode it cancels the
+                // box selection.
+                if ( isActive == false ) { return; }
+                rangeSelect.moveCancel(); // 範囲選択状態を解除、中止
+                // Ends the drag whether or not one was started.
                 dragMove.moveEnd(); //　ドラッグ移動が終了したことにする
                 mainDialog.updateVisual();
                 return;

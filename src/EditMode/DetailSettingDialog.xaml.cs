@@ -119,12 +119,12 @@ namespace ScreenGamePad.EditMode {
             // The flag suppresses the change handlers while controls are filled; it must be reset
             // at the end or every later edit is ignored.
             this.isCtrlValueInitializing = true;
-            // Reads back the X scale of the current transform, so zoom is assumed uniform; the
-            // cast truncates, so 1.499 shows as 149.
-            this.UpDown_LayoutZoom.Value = (int)(mainWindow.MainGrid.LayoutTransform.Value.M11 * 100);
-            this.UpDown_LayoutOpacity.Value = (int)(mainWindow.MainGrid.Opacity * 100);
+            // Reads back the X scale of the current transform, so zoom is assumed uniform; values
+            // are rounded to whole percent, so 0.29 shows as 29.
+            this.UpDown_LayoutZoom.Value = (int)System.Math.Round(mainWindow.MainGrid.LayoutTransform.Value.M11 * 100);
+            this.UpDown_LayoutOpacity.Value = (int)System.Math.Round(mainWindow.MainGrid.Opacity * 100);
             this.ColorPicker_Background.PickedColor = appSetting.editModeBackgroundColor;
-            this.UpDown_EditModeOpacity.Value = (int)(appSetting.editModeBackgroundOpacity * 100);
+            this.UpDown_EditModeOpacity.Value = (int)System.Math.Round(appSetting.editModeBackgroundOpacity * 100);
             this.CheckBox_AutoLabelingOnKeyAssigned.IsChecked = appSetting.autoLabelingOnKeyAssigned;
             this.isCtrlValueInitializing = false;
         }

@@ -161,8 +161,9 @@ namespace ScreenGamePad.EditMode
 
                         var grid = emManager.mainWindow.MainGrid;
                         var oldButton = emManager.selectedButtons[i];
+                        // Inserted at the old button's index, so a plate stays behind the others.
+                        newButton.addToGrid(grid, grid.Children.IndexOf(oldButton));
                         grid.Children.Remove(oldButton);
-                        grid.Children.Add(newButton);
                         emManager.selectedButtons[i] = newButton;
                         // Selected buttons are shown in their pressed colour, so the new control
                         // has to be set to it as well.
@@ -518,8 +519,8 @@ namespace ScreenGamePad.EditMode
                     foreach (var btn in emManager.selectedButtons)
                     {
                         // The control holds whole percent and the setting holds a fraction: 75
-                        // becomes 0.75. setValueToDialog multiplies by 100 and cuts off the
-                        // fraction.
+                        // becomes 0.75. setValueToDialog multiplies by 100 and rounds to the
+                        // nearest whole percent.
                         btn.Setting.Opacity = upDnCtrl.Value / 100.0;
                         btn.updateVisual(true);
                     }
@@ -527,6 +528,8 @@ namespace ScreenGamePad.EditMode
 
             this.UpDown_BorderThickness.ValueChanged += (sender, e) =>
             {
+                if (isCtrlValueInitializing) return;
+
                 UpDownControl upDnCtrl = sender as UpDownControl;
                 if (upDnCtrl != null)
                     foreach (var btn in emManager.selectedButtons)
@@ -922,7 +925,7 @@ namespace ScreenGamePad.EditMode
             ColorPicker_ButtonColor.PickedColor = settingList[0].Color;
             ColorPicker_PressedButtonColor.PickedColor = settingList[0].PressedColor;
             ColorPicker_BorderColor.PickedColor = settingList[0].BorderColor;
-            UpDown_ButtonOpacity.Value = (int)(settingList[0].Opacity * 100);
+            UpDown_ButtonOpacity.Value = (int)Math.Round(settingList[0].Opacity * 100);
             UpDown_BorderThickness.Value = (int)(settingList[0].BorderThickness * 10);
 
             ComboBox_LabelText.Text = settingList[0].Label;
@@ -963,7 +966,7 @@ namespace ScreenGamePad.EditMode
                 ComboBox_ButtonAttributes.SelectedIndex = (int)settingList[0].Attribute;
 
             UpDown_Angle.Value = (int)settingList[0].Angle;
-            UpDown_ZoomFactor.Value = (int)(settingList[0].ZoomFactor * 100);
+            UpDown_ZoomFactor.Value = (int)Math.Round(settingList[0].ZoomFactor * 100);
             if (isMulti)
             {
                 if (!settingList.All(s => s.HorizontalAlignment == settingList[0].HorizontalAlignment))
@@ -1096,14 +1099,13 @@ namespace ScreenGamePad.EditMode
         /// </summary>
         private void MoveButtons(double horizontalValue, double verticalValue)
         {
-            // Speed tiers: counts 0..10 move 1 unit, 11..29 move 5 units, above 30 move 10. A
-            // count of exactly 30 fails both tests and moves only 1 unit.
+            // Speed tiers: counts 0..10 move 1 unit, 11..29 move 5 units, 30 and above move 10.
             if (10 < repeatButtonCnt && repeatButtonCnt < 30)
             {
                 horizontalValue *= 5;
                 verticalValue *= 5;
             }
-            else if (repeatButtonCnt > 30)
+            else if (repeatButtonCnt >= 30)
             {
                 horizontalValue *= 10;
                 verticalValue *= 10;

@@ -251,7 +251,7 @@ namespace ScreenGamePad.EditMode
             double top = emManager.selectedPoint.Y - setting.Height / 2;
             double right = 0, bottom = 0;
             // 基準点が右半分なら右寄せ
-            if (left > mainGridWidth / 2)
+            if (emManager.selectedPoint.X > mainGridWidth / 2)
             {
                 setting.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
                 // Right anchoring keeps the same centre. For example, a 1000 wide grid, X=800 and
@@ -260,7 +260,7 @@ namespace ScreenGamePad.EditMode
                 left = 0;
             }
             // 基準点が下半分なら下寄せ
-            if (top > mainGridHeight / 2)
+            if (emManager.selectedPoint.Y > mainGridHeight / 2)
             {
                 setting.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
                 bottom = mainGridHeight - emManager.selectedPoint.Y - setting.Height / 2;
@@ -396,15 +396,14 @@ namespace ScreenGamePad.EditMode
 
         /// <summary>
         /// Pastes the clipboard offset from copiedPoint to selectedPoint. Pasting at the copied
-        /// point itself nudges by 10,10 so the copies don't cover the originals.
+        /// point itself first moves selectedPoint by 10,10 so the copies don't cover the originals.
         /// </summary>
         private void Paste_Button_Click(object sender, RoutedEventArgs e)
         {
             Point posDirection = new Point();
             if (emManager.selectedPoint == emManager.copiedPoint)
-                posDirection = new Point(10, 10);
-            else
-                posDirection = (Point)(emManager.selectedPoint - emManager.copiedPoint);
+                emManager.selectedPoint = new Point(emManager.selectedPoint.X + 10, emManager.selectedPoint.Y + 10);
+            posDirection = (Point)(emManager.selectedPoint - emManager.copiedPoint);
 
 
             UndoItem_Paste ui = new UndoItem_Paste();

@@ -97,7 +97,7 @@ namespace ScreenGamePad.Layout
                     try
                     {
                         BitmapImage imageSource = new BitmapImage();
-                        FileStream imagefileStream = File.OpenRead(ssImagePath);
+                        using FileStream imagefileStream = File.OpenRead(ssImagePath);
 
                         imageSource.BeginInit();
                         // OnLoad decodes the whole image during EndInit, which is what allows the
@@ -208,7 +208,7 @@ namespace ScreenGamePad.Layout
             ListDataProperty itemData = getSelectedItemData();
             if (itemData != null)
             {
-                itemData.LayoutName = this.TextBox_LayoutName.Text;
+                // The name is changed only by Button_LayoutNameApply_Click, which renames the folder.
                 // IsChecked is nullable; .Value relies on the check box never being three-state.
                 itemData.IsEnabled = this.CheckBox_IsTarget.IsChecked.Value;
             }
@@ -360,12 +360,12 @@ namespace ScreenGamePad.Layout
 
             if (Directory.Exists(oldName))
             {
-                // The list name changes before the move; if Directory.Move fails, the list shows
-                // the new name while the folder keeps the old one.
-                selectedItem.LayoutName = this.TextBox_LayoutName.Text;
+                // The list name changes only after the move succeeds, so a failed move keeps the
+                // old name in the list as on disk.
                 try
                 {
                     Directory.Move(oldName, newName);
+                    selectedItem.LayoutName = this.TextBox_LayoutName.Text;
                 }
                 catch
                 {

@@ -90,8 +90,8 @@ namespace ScreenGamePad.Layout
                 { return; }
 
                 // Preset names are refused even if no folder with that name exists, so a user
-                // layout never shadows a built-in one.
-                if (PresetLayouts.PresetLayoutList.Any(s => s.name == layoutName))
+                // layout never shadows a built-in one; so are names that cannot be a folder name.
+                if (PresetLayouts.PresetLayoutList.Any(s => s.name == layoutName) || layoutName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                 {
                     System.Media.SystemSounds.Exclamation.Play();
                     new CustomMessageBox("エラー", "このレイアウト名は使用できません。", false, 300, 150).ShowDialog();
@@ -115,22 +115,18 @@ namespace ScreenGamePad.Layout
 
                 this.Hide();
 
-                System.Drawing.Bitmap screenShotBitmap = ScreenShot.CaptureDesktop(MonitorUtil.GetCurrentMonitorRect(mainWindow));
+                using System.Drawing.Bitmap screenShotBitmap = ScreenShot.CaptureDesktop(MonitorUtil.GetCurrentMonitorRect(mainWindow));
 
                 int newWidth = 160;
                 // The preview keeps the screen's aspect ratio at a width of 160, e.g. a 1920x1080
                 // monitor gives 160x90.
                 int newHeight = (int)(screenShotBitmap.Height * ((double)newWidth / (double)screenShotBitmap.Width));
-                System.Drawing.Bitmap resultBitmap = new System.Drawing.Bitmap(newWidth, newHeight);
-                var g = System.Drawing.Graphics.FromImage(resultBitmap);
+                using System.Drawing.Bitmap resultBitmap = new System.Drawing.Bitmap(newWidth, newHeight);
+                using var g = System.Drawing.Graphics.FromImage(resultBitmap);
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                 g.DrawImage(screenShotBitmap, 0, 0, newWidth, newHeight);
                 // The folder exists here because saveToXmlFile creates it before this point.
                 resultBitmap.Save(exeDirPath + "\\UserLayout\\" + layoutName + "\\ss.png", System.Drawing.Imaging.ImageFormat.Png);
-                screenShotBitmap.Dispose();
-                resultBitmap.Dispose();
-
-                g.Dispose();
 
                 mainWindow.infoLabel.showInfo("現在のレイアウトを保存しました\r\nレイアウト名 : " + layoutName, 2, 10);
             };

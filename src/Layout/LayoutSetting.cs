@@ -154,13 +154,8 @@ namespace ScreenGamePad.Layout
             }
 
             string ioPath = outPath + "\\" + xmlFileName;
-            try
-            {
-                // Write errors are swallowed, so the caller cannot tell whether the layout file
-                // was written.
-                SettingSerializer.SaveSettings<LayoutSetting>(ioPath, this);
-            }
-            catch { }
+            // Write errors reach the caller, so a failed save is not reported as saved.
+            SettingSerializer.SaveSettings<LayoutSetting>(ioPath, this);
         }
     }
 }

@@ -40,8 +40,12 @@ namespace ScreenGamePad.CommonControl {
             
             dialog.Show();
 
+            // OK and Cancel close the dialog, which deactivates it while it is closing; a second
+            // Close then would throw, so the flag skips it.
+            bool isClosing = false;
+            dialog.Closing += ( object _sender, System.ComponentModel.CancelEventArgs _e ) => { isClosing = true; };
             dialog.Deactivated += ( object _sender, EventArgs _e ) => {
-                if ( dialog.IsVisible ) { dialog.Close(); }
+                if ( dialog.IsVisible && isClosing == false ) { dialog.Close(); }
             };
             // Only a solid brush is taken; other fills leave PickedColor unchanged while the
             // dialog still closes.

@@ -133,6 +133,7 @@ namespace ScreenGamePad.Buttons
 			g.DrawString("No Image", font, System.Drawing.Brushes.Black, 14, 33);
 			//リソースを解放する
 			g.Dispose();
+			font.Dispose();
 
 			return btnBitmap;
 		}
@@ -191,6 +192,9 @@ namespace ScreenGamePad.Buttons
 
 			//タッチ状態のボタンのビットマップデータ作成
 			this.pressedBtnImageSource = ImageUtil.ToImageSource(pressedBtnBitmap);
+			// The image sources hold their own copies, so the GDI bitmaps and the file are released.
+			btnBitmap.Dispose();
+			pressedBtnBitmap.Dispose();
 
 			// Shows the normal image straight away, so a reload while the button is pressed
 			// displays the unpressed state.

@@ -45,7 +45,7 @@ namespace ScreenGamePad.Util
                 new float[] { 0, 0, 0, 1, 0 },
                 new float[] { color.R / 510f, color.G / 510f, color.B / 510f, 0, 1 },
             });
-            ImageAttributes attributes = new ImageAttributes();
+            using ImageAttributes attributes = new ImageAttributes();
             attributes.SetColorMatrix(matrix);
 
             Bitmap pressed = new Bitmap(bitmap.Width, bitmap.Height);

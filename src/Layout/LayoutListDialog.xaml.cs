@@ -63,8 +63,8 @@ namespace ScreenGamePad.Layout
                 double newSizeWidth = this.appSetting.layoutListWindowState.windowSize.Width;
                 double newSizeHeight = this.appSetting.layoutListWindowState.windowSize.Height;
                 // A saved size smaller than the minimums is ignored and the XAML default of 600 by
-                // 450 is kept. The 100 matches MinHeight.
-                if (newSizeWidth >= this.MinWidth && newSizeHeight >= 100)
+                // 450 is kept.
+                if (newSizeWidth >= this.MinWidth && newSizeHeight >= this.MinHeight)
                 {
                     this.Width = newSizeWidth;
                     this.Height = newSizeHeight;

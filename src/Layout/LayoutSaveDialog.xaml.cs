@@ -50,7 +50,7 @@ namespace ScreenGamePad.Layout
             {
                 updateEnabled();
             };
-            RadioButton_OverWhite.Click += (sender, e) =>
+            RadioButton_OverWrite.Click += (sender, e) =>
             {
                 updateEnabled();
             };
@@ -120,7 +120,7 @@ namespace ScreenGamePad.Layout
                 int newWidth = 160;
                 // The preview keeps the screen's aspect ratio at a width of 160, e.g. a 1920x1080
                 // monitor gives 160x90.
-                int newHeight = (int)(screenShotBitmap.Height * ((double)newWidth / (double)screenShotBitmap.Width));
+                int newHeight = (int)(screenShotBitmap.Height * ((double)newWidth / screenShotBitmap.Width));
                 using System.Drawing.Bitmap resultBitmap = new System.Drawing.Bitmap(newWidth, newHeight);
                 using var g = System.Drawing.Graphics.FromImage(resultBitmap);
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
@@ -153,7 +153,7 @@ namespace ScreenGamePad.Layout
         {
             if (mainWindow.appSetting.lastOfLayoutSaveMethod == 0)
             { RadioButton_AsNewFile.IsChecked = true; }
-            else { RadioButton_OverWhite.IsChecked = true; }
+            else { RadioButton_OverWrite.IsChecked = true; }
 
             string exeDirPath = Directory.GetParent(Assembly.GetExecutingAssembly().Location).FullName;
             string layoutDirPath = exeDirPath + "\\UserLayout";
@@ -162,14 +162,14 @@ namespace ScreenGamePad.Layout
                 Directory.CreateDirectory(layoutDirPath);
             }
             string layoutName = DateTime.Now.ToString("yyyy_MMdd");
-            int graphicIndex = 0;
-            string def = layoutName;
+            int suffixIndex = 0;
+            string baseName = layoutName;
             // Suffixes are added until the name is unused, e.g. 2024_0105, then 2024_0105_1,
             // 2024_0105_2.
             while (Directory.Exists(layoutDirPath + "\\" + layoutName))
             {
-                graphicIndex++;
-                layoutName = def + "_" + graphicIndex.ToString();
+                suffixIndex++;
+                layoutName = baseName + "_" + suffixIndex.ToString();
             }
             TextBox_LayoutName.Text = layoutName;
 

@@ -41,7 +41,7 @@ namespace ScreenGamePad.Buttons
 			get { return this.btnImageSource.Height; }
 		}
 
-		public double aRate
+		public double aspectRatio
 		{
 			get { return this.bmpHeight / this.bmpWidth; }
 		}
@@ -102,7 +102,7 @@ namespace ScreenGamePad.Buttons
 		{
 			// Height follows the bitmap's aspect ratio. Width is cut to an integer before scaling:
 			// with Width 100.7 and a 200x100 bitmap, Height becomes 100 × 0.5 = 50.
-			this.Setting.Height = (int)this.Setting.Width * this.aRate;
+			this.Setting.Height = (int)this.Setting.Width * this.aspectRatio;
 
 			base.updateVisual();
 		}

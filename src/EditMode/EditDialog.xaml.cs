@@ -228,7 +228,7 @@ namespace ScreenGamePad.EditMode
                 // The vertex list is rebuilt from the whole text on every keystroke.
                 targetPolyBtn.Setting.VertexList.Clear();
 
-                string str2dlb = "";
+                string numberText = "";
                 double dbl;
                 int strCnt = 0;
                 Point nativePoint = new Point(0, 0);
@@ -242,10 +242,10 @@ namespace ScreenGamePad.EditMode
                     strCnt++;
                     if (char.IsNumber(ch) || ch.ToString() == "-" || ch.ToString() == ".")
                     {
-                        str2dlb += ch.ToString();
+                        numberText += ch.ToString();
                         // Without this check a final "x,y" with no trailing space would be lost,
                         // for example the third point of "45,0 90,75 0,75".
-                        if (strCnt == txt.Length && double.TryParse(str2dlb, out dbl))
+                        if (strCnt == txt.Length && double.TryParse(numberText, out dbl))
                         {
                             nativePoint.Y = dbl;
                             targetPolyBtn.Setting.VertexList.Add(new Point(nativePoint.X, nativePoint.Y));
@@ -253,14 +253,14 @@ namespace ScreenGamePad.EditMode
                     }
                     else if (ch.ToString() == ",")
                     {
-                        if (double.TryParse(str2dlb, out dbl))
+                        if (double.TryParse(numberText, out dbl))
                             nativePoint.X = dbl;
 
-                        str2dlb = "";
+                        numberText = "";
                     }
                     else if (ch.ToString() == " ")
                     {
-                        if (double.TryParse(str2dlb, out dbl))
+                        if (double.TryParse(numberText, out dbl))
                         {
                             nativePoint.Y = dbl;
 
@@ -268,7 +268,7 @@ namespace ScreenGamePad.EditMode
                             nativePoint.X = 0;
                             nativePoint.Y = 0;
                         }
-                        str2dlb = "";
+                        numberText = "";
                     }
                 }
 
@@ -332,7 +332,7 @@ namespace ScreenGamePad.EditMode
                             imgBtn.Setting.Width = upDnCtrl.Value;
                             // Height follows the image's aspect rate, so only the width is set
                             // here.
-                            imgBtn.Setting.Height = upDnCtrl.Value * imgBtn.aRate;
+                            imgBtn.Setting.Height = upDnCtrl.Value * imgBtn.aspectRatio;
                             imgBtn.updateVisual(true);
                         }
                     }
@@ -358,7 +358,7 @@ namespace ScreenGamePad.EditMode
                             imgBtn.loadBitmapFromFile();
                             // Images up to 300x300 take their own pixel size; larger ones keep the
                             // current size. Setting UpDown_ImgWidth here raises its handler, which
-                            // then applies aRate.
+                            // then applies aspectRatio.
                             if (imgBtn.bmpWidth <= 300 && imgBtn.bmpHeight <= 300)
                             {
                                 imgBtn.Setting.Width = imgBtn.bmpWidth;
@@ -688,11 +688,11 @@ namespace ScreenGamePad.EditMode
                         {
                             double actualWidth = emManager.mainWindow.MainGrid.ActualWidth;
                             double btnActualW = btn.ActualWidth;
-                            double hm;
-                            double hm2;
-                            double vm2 = btn.Setting.Margin.Top;
-                            double vm3;
-                            double vm4 = btn.Setting.Margin.Bottom;
+                            double oppositeMargin;
+                            double centerLeft;
+                            double marginTop = btn.Setting.Margin.Top;
+                            double centerRight;
+                            double marginBottom = btn.Setting.Margin.Bottom;
                             // The margin is rebuilt from the button's real place in the grid, so a
                             // switch of anchor leaves it where it is on screen.
                             Thickness trueMargin = btn.getTrueMargin(emManager.mainWindow.MainGrid);
@@ -705,19 +705,19 @@ namespace ScreenGamePad.EditMode
                                         // Left to Center: the centre offset is half the button
                                         // width minus half the grid width plus the distance to the
                                         // right edge. Example: grid 800, button 100, right gap 500
-                                        // gives vm3 = -350, so the left margin is 350. The
-                                        // opposite sign on the other side keeps the button
-                                        // off-centre by that amount.
-                                        vm3 = trueMargin.Right - actualWidth / 2;
-                                        vm3 += btnActualW / 2;
-                                        hm = -vm3;
+                                        // gives centerRight = 500 - 400 + 50 = 150, so the left
+                                        // margin is -150. The opposite sign on the other side keeps
+                                        // the button off-centre by that amount.
+                                        centerRight = trueMargin.Right - actualWidth / 2;
+                                        centerRight += btnActualW / 2;
+                                        oppositeMargin = -centerRight;
                                         btn.Setting.HorizontalAlignment = HorizontalAlignment.Center;
-                                        btn.Setting.Margin = new Thickness(hm, vm2, vm3, vm4);
+                                        btn.Setting.Margin = new Thickness(oppositeMargin, marginTop, centerRight, marginBottom);
                                     }
                                     else if (alignBox.SelectedIndex == 2)
                                     {
                                         btn.Setting.HorizontalAlignment = HorizontalAlignment.Right;
-                                        btn.Setting.Margin = new Thickness(0, vm2, trueMargin.Right, vm4);
+                                        btn.Setting.Margin = new Thickness(0, marginTop, trueMargin.Right, marginBottom);
                                     }
                                     break;
 
@@ -725,12 +725,12 @@ namespace ScreenGamePad.EditMode
                                     if (alignBox.SelectedIndex == 0)
                                     {
                                         btn.Setting.HorizontalAlignment = HorizontalAlignment.Left;
-                                        btn.Setting.Margin = new Thickness(trueMargin.Left, vm2, 0, vm4);
+                                        btn.Setting.Margin = new Thickness(trueMargin.Left, marginTop, 0, marginBottom);
                                     }
                                     else if (alignBox.SelectedIndex == 2)
                                     {
                                         btn.Setting.HorizontalAlignment = HorizontalAlignment.Right;
-                                        btn.Setting.Margin = new Thickness(0, vm2, trueMargin.Right, vm4);
+                                        btn.Setting.Margin = new Thickness(0, marginTop, trueMargin.Right, marginBottom);
                                     }
                                     break;
 
@@ -738,19 +738,19 @@ namespace ScreenGamePad.EditMode
                                     if (alignBox.SelectedIndex == 0)
                                     {
                                         btn.Setting.HorizontalAlignment = HorizontalAlignment.Left;
-                                        btn.Setting.Margin = new Thickness(trueMargin.Left, vm2, 0, vm4);
+                                        btn.Setting.Margin = new Thickness(trueMargin.Left, marginTop, 0, marginBottom);
                                     }
                                     else if (alignBox.SelectedIndex == 1)
                                     {
                                         // Right to Center: grid 800, button 100, right gap 100
-                                        // gives hm2 = 400 - 100 - 100 + 50 = 250. The left margin
-                                        // of 250 moves the button right of centre, and the right
-                                        // margin is the negative value.
-                                        hm2 = actualWidth / 2 - trueMargin.Right - btnActualW;
-                                        hm2 += btnActualW / 2;
-                                        hm = -hm2;
+                                        // gives centerLeft = 400 - 100 - 100 + 50 = 250. The left
+                                        // margin of 250 moves the button right of centre, and the
+                                        // right margin is the negative value.
+                                        centerLeft = actualWidth / 2 - trueMargin.Right - btnActualW;
+                                        centerLeft += btnActualW / 2;
+                                        oppositeMargin = -centerLeft;
                                         btn.Setting.HorizontalAlignment = HorizontalAlignment.Center;
-                                        btn.Setting.Margin = new Thickness(hm2, vm2, hm, vm4);
+                                        btn.Setting.Margin = new Thickness(centerLeft, marginTop, oppositeMargin, marginBottom);
                                     }
                                     break;
                             }
@@ -773,10 +773,10 @@ namespace ScreenGamePad.EditMode
                         {
                             double actualHeight = emManager.mainWindow.MainGrid.ActualHeight;
                             double btnActualH = btn.ActualHeight;
-                            double vm = btn.Setting.Margin.Left;
-                            double vm3;
-                            double vm4 = btn.Setting.Margin.Right;
-                            double vm5;
+                            double marginLeft = btn.Setting.Margin.Left;
+                            double centerTop;
+                            double marginRight = btn.Setting.Margin.Right;
+                            double centerBottom;
                             Thickness trueMargin = btn.getTrueMargin(emManager.mainWindow.MainGrid);
 
                             switch (btn.Setting.VerticalAlignment)
@@ -786,18 +786,18 @@ namespace ScreenGamePad.EditMode
                                     {
                                         // Top to Center, mirrored from the horizontal case.
                                         // Example: grid height 600, button 60, bottom gap 400
-                                        // gives vm5 = 400 - 300 + 30 = 130, so the top margin is
-                                        // -130.
-                                        vm5 = trueMargin.Bottom - actualHeight / 2;
-                                        vm5 += btnActualH / 2;
-                                        vm3 = -vm5;
+                                        // gives centerBottom = 400 - 300 + 30 = 130, so the top
+                                        // margin is -130.
+                                        centerBottom = trueMargin.Bottom - actualHeight / 2;
+                                        centerBottom += btnActualH / 2;
+                                        centerTop = -centerBottom;
                                         btn.Setting.VerticalAlignment = VerticalAlignment.Center;
-                                        btn.Setting.Margin = new Thickness(vm, vm3, vm4, vm5);
+                                        btn.Setting.Margin = new Thickness(marginLeft, centerTop, marginRight, centerBottom);
                                     }
                                     else if (alignBox.SelectedIndex == 2)
                                     {
                                         btn.Setting.VerticalAlignment = VerticalAlignment.Bottom;
-                                        btn.Setting.Margin = new Thickness(vm, 0, vm4, trueMargin.Bottom);
+                                        btn.Setting.Margin = new Thickness(marginLeft, 0, marginRight, trueMargin.Bottom);
                                     }
                                     break;
 
@@ -805,12 +805,12 @@ namespace ScreenGamePad.EditMode
                                     if (alignBox.SelectedIndex == 0)
                                     {
                                         btn.Setting.VerticalAlignment = VerticalAlignment.Top;
-                                        btn.Setting.Margin = new Thickness(vm, trueMargin.Top, vm4, 0);
+                                        btn.Setting.Margin = new Thickness(marginLeft, trueMargin.Top, marginRight, 0);
                                     }
                                     else if (alignBox.SelectedIndex == 2)
                                     {
                                         btn.Setting.VerticalAlignment = VerticalAlignment.Bottom;
-                                        btn.Setting.Margin = new Thickness(vm, 0, vm4, trueMargin.Bottom);
+                                        btn.Setting.Margin = new Thickness(marginLeft, 0, marginRight, trueMargin.Bottom);
                                     }
                                     break;
 
@@ -818,17 +818,17 @@ namespace ScreenGamePad.EditMode
                                     if (alignBox.SelectedIndex == 0)
                                     {
                                         btn.Setting.VerticalAlignment = VerticalAlignment.Top;
-                                        btn.Setting.Margin = new Thickness(vm, trueMargin.Top, vm4, 0);
+                                        btn.Setting.Margin = new Thickness(marginLeft, trueMargin.Top, marginRight, 0);
                                     }
                                     else if (alignBox.SelectedIndex == 1)
                                     {
                                         // Bottom to Center. Example: grid height 600, button 60,
-                                        // bottom gap 100 gives vm3 = 300 - 100 - 60 + 30 = 170.
-                                        vm3 = actualHeight / 2 - trueMargin.Bottom - btnActualH;
-                                        vm3 += btnActualH / 2;
-                                        vm5 = -vm3;
+                                        // bottom gap 100 gives centerTop = 300 - 100 - 60 + 30 = 170.
+                                        centerTop = actualHeight / 2 - trueMargin.Bottom - btnActualH;
+                                        centerTop += btnActualH / 2;
+                                        centerBottom = -centerTop;
                                         btn.Setting.VerticalAlignment = VerticalAlignment.Center;
-                                        btn.Setting.Margin = new Thickness(vm, vm3, vm4, vm5);
+                                        btn.Setting.Margin = new Thickness(marginLeft, centerTop, marginRight, centerBottom);
                                     }
                                     break;
                             }

@@ -326,63 +326,63 @@ namespace ScreenGamePad.Layout
             double BtnSize = 150;
             double OffsetX = 0;
             double OffsetY = 0;
-            var btnTriDpdadLeft = new ButtonSetting();
-            btnTriDpdadLeft.Shape = ButtonSetting.ButtonShapes.Polygon;
+            var btnTriDpadLeft = new ButtonSetting();
+            btnTriDpadLeft.Shape = ButtonSetting.ButtonShapes.Polygon;
             // The apex points left, with the long edge on the right side of the square. The margin
             // of BtnSize + 1 (151) moves it into the right half of the square, and the extra 1
             // leaves a hairline gap between neighbouring triangles.
-            btnTriDpdadLeft.VertexList = new List<Point>() { new Point(0, BtnSize), new Point(BtnSize, 0), new Point(BtnSize, BtnSize * 2) };
-            btnTriDpdadLeft.Margin = new Thickness(BtnSize + OffsetX + 1, 0, 0, 0 + OffsetY);
-            btnTriDpdadLeft.Color = btnColor;
-            btnTriDpdadLeft.PressedColor = btnPressColor;
-            btnTriDpdadLeft.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-            btnTriDpdadLeft.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
+            btnTriDpadLeft.VertexList = new List<Point>() { new Point(0, BtnSize), new Point(BtnSize, 0), new Point(BtnSize, BtnSize * 2) };
+            btnTriDpadLeft.Margin = new Thickness(BtnSize + OffsetX + 1, 0, 0, 0 + OffsetY);
+            btnTriDpadLeft.Color = btnColor;
+            btnTriDpadLeft.PressedColor = btnPressColor;
+            btnTriDpadLeft.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            btnTriDpadLeft.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
             // The label and key follow the triangle's position in the square (the right half),
             // which is the reverse of this variable's name.
-            btnTriDpdadLeft.Label = "Right";
-            btnTriDpdadLeft.ConvertKeys[0] = Key.Right;
-            Large.buttonSettings.Add(btnTriDpdadLeft);
+            btnTriDpadLeft.Label = "Right";
+            btnTriDpadLeft.ConvertKeys[0] = Key.Right;
+            Large.buttonSettings.Add(btnTriDpadLeft);
 
-            var btnTriDpdadUp = new ButtonSetting();
-            btnTriDpdadUp.Shape = ButtonSetting.ButtonShapes.Polygon;
+            var btnTriDpadUp = new ButtonSetting();
+            btnTriDpadUp.Shape = ButtonSetting.ButtonShapes.Polygon;
             // Apex up, with its base along the bottom. It sits flush at the bottom-left, in the
             // lower half of the square.
-            btnTriDpdadUp.VertexList = new List<Point>() { new Point(BtnSize, 0), new Point(BtnSize * 2, BtnSize), new Point(0, BtnSize) };
-            btnTriDpdadUp.Margin = new Thickness(0 + OffsetX, 0, 0, 0 + OffsetY);
-            btnTriDpdadUp.Color = btnColor;
-            btnTriDpdadUp.PressedColor = btnPressColor;
-            btnTriDpdadUp.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-            btnTriDpdadUp.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
-            btnTriDpdadUp.Label = "Down";
-            btnTriDpdadUp.ConvertKeys[0] = Key.Down;
-            Large.buttonSettings.Add(btnTriDpdadUp);
+            btnTriDpadUp.VertexList = new List<Point>() { new Point(BtnSize, 0), new Point(BtnSize * 2, BtnSize), new Point(0, BtnSize) };
+            btnTriDpadUp.Margin = new Thickness(0 + OffsetX, 0, 0, 0 + OffsetY);
+            btnTriDpadUp.Color = btnColor;
+            btnTriDpadUp.PressedColor = btnPressColor;
+            btnTriDpadUp.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            btnTriDpadUp.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
+            btnTriDpadUp.Label = "Down";
+            btnTriDpadUp.ConvertKeys[0] = Key.Down;
+            Large.buttonSettings.Add(btnTriDpadUp);
 
-            var btnTriDpdadRight = new ButtonSetting();
-            btnTriDpdadRight.Shape = ButtonSetting.ButtonShapes.Polygon;
+            var btnTriDpadRight = new ButtonSetting();
+            btnTriDpadRight.Shape = ButtonSetting.ButtonShapes.Polygon;
             // Apex right, with its long edge on the left side of the square.
-            btnTriDpdadRight.VertexList = new List<Point>() { new Point(0, 0), new Point(BtnSize, BtnSize), new Point(0, BtnSize * 2) };
-            btnTriDpdadRight.Margin = new Thickness(0 + OffsetX, 0, 0, 0 + OffsetY);
-            btnTriDpdadRight.Color = btnColor;
-            btnTriDpdadRight.PressedColor = btnPressColor;
-            btnTriDpdadRight.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-            btnTriDpdadRight.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
-            btnTriDpdadRight.Label = "Left";
-            btnTriDpdadRight.ConvertKeys[0] = Key.Left;
-            Large.buttonSettings.Add(btnTriDpdadRight);
+            btnTriDpadRight.VertexList = new List<Point>() { new Point(0, 0), new Point(BtnSize, BtnSize), new Point(0, BtnSize * 2) };
+            btnTriDpadRight.Margin = new Thickness(0 + OffsetX, 0, 0, 0 + OffsetY);
+            btnTriDpadRight.Color = btnColor;
+            btnTriDpadRight.PressedColor = btnPressColor;
+            btnTriDpadRight.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            btnTriDpadRight.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
+            btnTriDpadRight.Label = "Left";
+            btnTriDpadRight.ConvertKeys[0] = Key.Left;
+            Large.buttonSettings.Add(btnTriDpadRight);
 
-            var btnTriDpdadDown = new ButtonSetting();
-            btnTriDpdadDown.Shape = ButtonSetting.ButtonShapes.Polygon;
+            var btnTriDpadDown = new ButtonSetting();
+            btnTriDpadDown.Shape = ButtonSetting.ButtonShapes.Polygon;
             // Apex down, with its base at the top. The bottom margin of BtnSize + 1 lifts it into
             // the upper half of the square.
-            btnTriDpdadDown.VertexList = new List<Point>() { new Point(0, 0), new Point(BtnSize * 2, 0), new Point(BtnSize, BtnSize) };
-            btnTriDpdadDown.Margin = new Thickness(0 + OffsetX, 0, 0, BtnSize + OffsetY + 1);
-            btnTriDpdadDown.Color = btnColor;
-            btnTriDpdadDown.PressedColor = btnPressColor;
-            btnTriDpdadDown.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-            btnTriDpdadDown.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
-            btnTriDpdadDown.Label = "Up";
-            btnTriDpdadDown.ConvertKeys[0] = Key.Up;
-            Large.buttonSettings.Add(btnTriDpdadDown);
+            btnTriDpadDown.VertexList = new List<Point>() { new Point(0, 0), new Point(BtnSize * 2, 0), new Point(BtnSize, BtnSize) };
+            btnTriDpadDown.Margin = new Thickness(0 + OffsetX, 0, 0, BtnSize + OffsetY + 1);
+            btnTriDpadDown.Color = btnColor;
+            btnTriDpadDown.PressedColor = btnPressColor;
+            btnTriDpadDown.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+            btnTriDpadDown.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
+            btnTriDpadDown.Label = "Up";
+            btnTriDpadDown.ConvertKeys[0] = Key.Up;
+            Large.buttonSettings.Add(btnTriDpadDown);
 
             // BtnOffsetX and BtnOffsetY move the right square as a unit, the same way OffsetX and
             // OffsetY move the left one.
@@ -594,9 +594,8 @@ namespace ScreenGamePad.Layout
 
             #endregion 
 
-            // Despite the names, BtnOffsetY is added to the right margins and BtnOffsetX to the
-            // bottom margins below. Each one moves the six buttons 10 toward the right edge or the
-            // bottom edge.
+            // BtnOffsetX is added to the right margins and BtnOffsetY to the bottom margins below.
+            // Each one moves the six buttons 10 toward the right edge or the bottom edge.
             double BtnOffsetX = -10;
             double BtnOffsetY = -10;
 
@@ -604,7 +603,7 @@ namespace ScreenGamePad.Layout
             btnA.Shape = ButtonSetting.ButtonShapes.Circle;
             // Top row, from the left: A, S, D. The right margins are -10 + 214 = 204, 144 and 54,
             // and each row steps up to the right, with bottoms 125, 179 and 211.
-            btnA.Margin = new Thickness(0, 0, BtnOffsetY + 140 + 64 + 10, 135 + BtnOffsetX);
+            btnA.Margin = new Thickness(0, 0, BtnOffsetX + 140 + 64 + 10, 135 + BtnOffsetY);
             btnA.Width = 80;
             btnA.Height = 80;
             btnA.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
@@ -615,7 +614,7 @@ namespace ScreenGamePad.Layout
 
             var btnS = new ButtonSetting();
             btnS.Shape = ButtonSetting.ButtonShapes.Circle;
-            btnS.Margin = new Thickness(0, 0, BtnOffsetY + 70 + 64 + 10, 189 + BtnOffsetX);
+            btnS.Margin = new Thickness(0, 0, BtnOffsetX + 70 + 64 + 10, 189 + BtnOffsetY);
             btnS.Width = 80;
             btnS.Height = 80;
             btnS.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
@@ -626,7 +625,7 @@ namespace ScreenGamePad.Layout
 
             var btnD = new ButtonSetting();
             btnD.Shape = ButtonSetting.ButtonShapes.Circle;
-            btnD.Margin = new Thickness(0, 0, BtnOffsetY + 0 + 64, 221 + BtnOffsetX);
+            btnD.Margin = new Thickness(0, 0, BtnOffsetX + 0 + 64, 221 + BtnOffsetY);
             btnD.Width = 80;
             btnD.Height = 80;
             btnD.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
@@ -639,7 +638,7 @@ namespace ScreenGamePad.Layout
             btnZ.Shape = ButtonSetting.ButtonShapes.Circle;
             // Bottom row: Z, X, C. The right margins are 165, 95 and 12, and the bottoms are 42,
             // 94 and 126.
-            btnZ.Margin = new Thickness(0, 0, BtnOffsetY + 140 + 35, 52 + BtnOffsetX);
+            btnZ.Margin = new Thickness(0, 0, BtnOffsetX + 140 + 35, 52 + BtnOffsetY);
             btnZ.Width = 80;
             btnZ.Height = 80;
             btnZ.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
@@ -650,7 +649,7 @@ namespace ScreenGamePad.Layout
 
             var btnX = new ButtonSetting();
             btnX.Shape = ButtonSetting.ButtonShapes.Circle;
-            btnX.Margin = new Thickness(0, 0, BtnOffsetY + 70 + 35, 104 + BtnOffsetX);
+            btnX.Margin = new Thickness(0, 0, BtnOffsetX + 70 + 35, 104 + BtnOffsetY);
             btnX.Width = 80;
             btnX.Height = 80;
             btnX.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
@@ -661,7 +660,7 @@ namespace ScreenGamePad.Layout
 
             var btnC = new ButtonSetting();
             btnC.Shape = ButtonSetting.ButtonShapes.Circle;
-            btnC.Margin = new Thickness(0, 0, BtnOffsetY + 0 + 22, 136 + BtnOffsetX);
+            btnC.Margin = new Thickness(0, 0, BtnOffsetX + 0 + 22, 136 + BtnOffsetY);
             btnC.Width = 80;
             btnC.Height = 80;
             btnC.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
@@ -670,34 +669,33 @@ namespace ScreenGamePad.Layout
             btnC.ConvertKeys[0] = Key.C;
             FightingGame.buttonSettings.Add(btnC);
 
-            // Despite the variable name, this plate is aligned left. It is 290×310 and sits behind
-            // the pad. The plate named Left below is aligned right and is 310 wide, behind the six
-            // buttons.
-            ButtonSetting btnBasePlateRight = new ButtonSetting();
-            btnBasePlateRight.Shape = ButtonSetting.ButtonShapes.Rect;
-            btnBasePlateRight.Attribute = ButtonAttributes.Plate;
-            btnBasePlateRight.Width = 290;
-            btnBasePlateRight.Height = 310;
-            btnBasePlateRight.CornerRadius = 5;
-            btnBasePlateRight.BorderColor = Colors.Black;
-            btnBasePlateRight.Opacity = 0.1;
-            btnBasePlateRight.Margin = new Thickness(0, 0, 0, 0);
-            btnBasePlateRight.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-            btnBasePlateRight.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
-            FightingGame.buttonSettings.Add(btnBasePlateRight);
-
+            // The left plate is 290×310 and sits behind the pad. The right plate below is 310
+            // wide, behind the six buttons.
             ButtonSetting btnBasePlateLeft = new ButtonSetting();
             btnBasePlateLeft.Shape = ButtonSetting.ButtonShapes.Rect;
             btnBasePlateLeft.Attribute = ButtonAttributes.Plate;
-            btnBasePlateLeft.Width = 310;
+            btnBasePlateLeft.Width = 290;
             btnBasePlateLeft.Height = 310;
             btnBasePlateLeft.CornerRadius = 5;
             btnBasePlateLeft.BorderColor = Colors.Black;
             btnBasePlateLeft.Opacity = 0.1;
             btnBasePlateLeft.Margin = new Thickness(0, 0, 0, 0);
-            btnBasePlateLeft.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
+            btnBasePlateLeft.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
             btnBasePlateLeft.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
             FightingGame.buttonSettings.Add(btnBasePlateLeft);
+
+            ButtonSetting btnBasePlateRight = new ButtonSetting();
+            btnBasePlateRight.Shape = ButtonSetting.ButtonShapes.Rect;
+            btnBasePlateRight.Attribute = ButtonAttributes.Plate;
+            btnBasePlateRight.Width = 310;
+            btnBasePlateRight.Height = 310;
+            btnBasePlateRight.CornerRadius = 5;
+            btnBasePlateRight.BorderColor = Colors.Black;
+            btnBasePlateRight.Opacity = 0.1;
+            btnBasePlateRight.Margin = new Thickness(0, 0, 0, 0);
+            btnBasePlateRight.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
+            btnBasePlateRight.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
+            FightingGame.buttonSettings.Add(btnBasePlateRight);
 
             var btnSpace = new ButtonSetting();
             btnSpace.Shape = ButtonSetting.ButtonShapes.Rect;

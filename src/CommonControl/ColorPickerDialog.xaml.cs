@@ -83,9 +83,9 @@ namespace ScreenGamePad.CommonControl {
 
         private void updatePickedColorRect() {
             // Slider range is 0 to 255, so the truncated value fits in a byte; 127.9 becomes 127.
-            var valR = (byte)(int)this.Slider_R.Value;
-            var valG = (byte)(int)this.Slider_G.Value;
-            var valB = (byte)(int)this.Slider_B.Value;
+            var valR = (byte)this.Slider_R.Value;
+            var valG = (byte)this.Slider_G.Value;
+            var valB = (byte)this.Slider_B.Value;
             SolidColorBrush brush = new SolidColorBrush( Color.FromRgb( valR, valG, valB ) );
             this.PickedColorRect.Fill = brush;
         }

@@ -37,7 +37,7 @@ namespace ScreenGamePad.CommonControl
 				}
 				else
 				{
-					return (int)this.MinValue;
+					return this.MinValue;
 				}
 			}
 			set

@@ -133,7 +133,7 @@ namespace ScreenGamePad.EditMode
             }
 
             if (selectedButtonsCount < 1)
-                DialogHeader.Title = string.Format("編集メニュー");
+                DialogHeader.Title = "編集メニュー";
             else
                 DialogHeader.Title = string.Format("{0}個のボタンを選択", selectedButtonsCount);
         }
@@ -400,10 +400,9 @@ namespace ScreenGamePad.EditMode
         /// </summary>
         private void Paste_Button_Click(object sender, RoutedEventArgs e)
         {
-            Point posDirection = new Point();
             if (emManager.selectedPoint == emManager.copiedPoint)
                 emManager.selectedPoint = new Point(emManager.selectedPoint.X + 10, emManager.selectedPoint.Y + 10);
-            posDirection = (Point)(emManager.selectedPoint - emManager.copiedPoint);
+            Vector posDirection = emManager.selectedPoint - emManager.copiedPoint;
 
 
             UndoItem_Paste ui = new UndoItem_Paste();

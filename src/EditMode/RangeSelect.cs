@@ -46,7 +46,7 @@ namespace ScreenGamePad.EditMode
 
         public void move(Point pt)
         {
-            Point vector = (Point)(pt - clickPos);
+            Vector vector = pt - clickPos;
             switch (state)
             {
                 case RangeSelectionState.Wait:

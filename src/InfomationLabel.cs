@@ -41,7 +41,7 @@ namespace ScreenGamePad
             showSec = 0;
         }
 
-        public void showInfo(String text, int sec, int preority)
+        public void showInfo(String text, int sec, int priority)
         {
             infoLabel.Content = text;
             infoLabel.Opacity = 0.7;

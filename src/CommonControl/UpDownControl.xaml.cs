@@ -52,7 +52,7 @@ namespace ScreenGamePad.CommonControl
 
 		public int Step { get; set; }
 
-		private void chackValueRange()
+		private void checkValueRange()
 		{
 		}
 

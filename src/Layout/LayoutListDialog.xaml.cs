@@ -107,8 +107,6 @@ namespace ScreenGamePad.Layout
                         imageSource.StreamSource = imagefileStream;
                         imageSource.EndInit();
 
-                        imagefileStream.Close();
-
                         newItem.SsImageSource = imageSource;
                     }
                     // 画像の読み込みに失敗した場合は無視する
